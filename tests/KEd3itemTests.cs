@@ -107,10 +107,11 @@ namespace KEd3itemBD.Tests
         [Fact]
         public void NothingListening()
         {
+            string port = Server.FreePort();
             KEd3item kactus = new KEd3item();
-            kactus.Set_Appserver("localhost", Server.FreePort());
+            kactus.Set_Appserver("localhost", port);
             Assert.Equal(0, kactus.ProgramLogin(new object[] { "ana" }, out _, out string error));
-            Assert.NotEmpty(error);
+            Assert.Contains("localhost:" + port, error);
             Assert.EndsWith("ingrese nuevamente", Assert.Throws<COMException>(() => kactus.Generic(DBNull.Value, out _)).Message);
         }
     }
