@@ -182,7 +182,7 @@ namespace KEd3itemServer
             }
             host.Description.Behaviors.Add(new FaultReply());
             host.Open();
-            Console.WriteLine("KEd3itemServer listening on net.tcp://localhost:" + args[0] + "/KEd3itemWCF");
+            Console.WriteLine("KEd3itemServer listening on " + endpoint.Address.Uri);
             Thread.Sleep(Timeout.Infinite);
         }
     }
