@@ -97,8 +97,14 @@ namespace KEd3itemBD.Tests
             using (Server own = new Server())
             {
                 KEd3item kactus = own.Connect("ana");
+                object owner = null;
                 own.Dispose();
                 own.Start();
+                // Changes that the server may have made already are not sent twice: the caller is told instead.
+                Assert.Throws<COMException>(() => kactus.AS_ApplyUpdates("nomina", new object[] { "fila" }, 0, out _, ref owner));
+                own.Dispose();
+                own.Start();
+                Assert.Throws<COMException>(() => kactus.EjecutarSQL(new object[] { "SELECT 1" }, out _, out _));
                 Assert.Equal(0, kactus.EjecutarSQL(new object[] { "SELECT 1" }, out object data, out _));
                 Assert.Equal(new object[] { "SELECT 1" }, data);
             }

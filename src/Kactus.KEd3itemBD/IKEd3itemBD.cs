@@ -49,15 +49,13 @@ namespace KEd3itemBD
             {
                 // Forzar una reconexion.
                 InicializaServer();
-                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return result ?? DBNull.Value;
+                throw new COMException(communicationException.GetType().FullName + Message);
             }
             catch (TimeoutException tiemoutException)
             {
                 // Forzar una reconexion.
                 InicializaServer();
-                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return result ?? DBNull.Value;
+                throw new COMException(tiemoutException.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -490,21 +488,13 @@ namespace KEd3itemBD
             {
                 // Forzar una reconexion.
                 InicializaServer();
-                object[] tmp_pDataIN = (object[])pDataIN;
-                object[] tmp_pDataOut;
-                int ret = com.EjecutarSQL(tmp_pDataIN, out tmp_pDataOut, out pStError);
-                pDataOUT = tmp_pDataOut;
-                return ret;
+                throw new COMException(communicationException.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException tiemoutException)
             {
                 // Forzar una reconexion.
                 InicializaServer();
-                object[] tmp_pDataIN = (object[])pDataIN;
-                object[] tmp_pDataOut;
-                int ret = com.EjecutarSQL(tmp_pDataIN, out tmp_pDataOut, out pStError);
-                pDataOUT = tmp_pDataOut;
-                return ret;
+                throw new COMException(tiemoutException.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
