@@ -420,8 +420,7 @@ namespace KEd3itemBD
             try
             {
                 object[] tmp_pDataIN = (object[])pDataIN;
-                int ret = com.GenerarRMT(tmp_pDataIN);
-                return ret;
+                return com.GenerarRMT(tmp_pDataIN);
             }
             catch (FaultException fault)
             {
